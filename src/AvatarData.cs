@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class AvatarData : MonoBehaviour
+{
+    public Sprite preview;
+    public Sprite unlockItemSprite1;
+    public Sprite unlockItemSprite2;
+}

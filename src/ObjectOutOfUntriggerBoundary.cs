@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class ObjectOutOfUntriggerBoundary : MonoBehaviour {
+
+    public Collider triggerTarget;
+
+    void OnTriggerExit (Collider other)
+    {
+        string otherTag = other.tag;
+        string triggerTargetTag = triggerTarget.tag;
+        if (otherTag.Equals(triggerTargetTag))
+        {
+            other.GetComponent<SwitchEventDecline>().OnObjectOutOfUntriggerBoundary();
+        }
+    }
+}

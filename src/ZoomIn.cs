@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class ZoomIn : MonoBehaviour
+{
+    public ZoomIn()
+    {
+    }
+
+    private void Start()
+    {
+    }
+
+    private void Update()
+    {
+    }
+}
