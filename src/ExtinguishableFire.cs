@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class ExtinguishableFire : MonoBehaviour
+{
+    public void Extinguish()
+    {
+        foreach (ParticleSystem fire in GetComponentsInChildren<ParticleSystem>())
+        {
+            fire.Stop();
+        }
+    }
+}
