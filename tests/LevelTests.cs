@@ -62,7 +62,7 @@ public class LevelTests : HostTest
     public void AvatarPiecesComeFromResourcesAndReplaceTheOldOnes()
     {
         GameObject weapon = Host.Prefab("Default Weapon");
-        foreach (string piece in new[] { "Default Barrel", "Default Avator", "Fire Barrel" })
+        foreach (string piece in new[] { "Default Barrel", "Default Avator", "Default Moving", "Fire Barrel" })
         {
             Host.resources["_Avator/" + piece.Split(' ')[0] + "/" + piece] = Host.Prefab(piece);
         }
@@ -71,6 +71,7 @@ public class LevelTests : HostTest
         level.Step();
         Assert.Equal("Default Avator(Clone)", level.avatar.transform.GetChild(0).name);
         Assert.True(level.barrel.GetComponent<ShootWeapon>().weapon == weapon);
+        Assert.Equal("Default Moving", level.player.GetComponent<RollingBallMovement>().movingParticles.name);
 
         level.player.GetComponent<RollingBallMovement>().ChangeAvator("Fire");
         level.Step();
