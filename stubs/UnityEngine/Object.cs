@@ -175,8 +175,6 @@ namespace UnityEngine
 
         public Transform Find(string n) { return children.FirstOrDefault(c => c.name == n); }
 
-        public void SetParent(Transform p) { SetParent(p, true); }
-
         public void SetParent(Transform p, bool worldPositionStays)
         {
             Vector3 worldPosition = position;
