@@ -9,8 +9,8 @@ public class HiddenByRoadBlocks : MonoBehaviour {
 
     private void Start ()
     {
-        StartCoroutine(CheckRoadBlocksAllDestroyed());
         audioSource = GetComponent<AudioSource>();
+        StartCoroutine(CheckRoadBlocksAllDestroyed());
     }
 
     private void Update () {}
