@@ -90,7 +90,7 @@ public class RollingBallMovement : MonoBehaviour
                 // Subtracting Vector3.up tilts the velocity downward to press the ball onto the
                 // floor, e.g. direction (3,0,4) becomes (3,-1,4), normalized about
                 // (0.59,-0.20,0.78). This never normalizes a zero vector, even at the destination.
-                rollingBallRB.velocity = (direction - Vector3.up).normalized * speed * Time.deltaTime;
+                rollingBallRB.velocity = (direction - Vector3.up).normalized * speed * Time.fixedDeltaTime;
 
                 TurnBarrel();
                 BringAvator();

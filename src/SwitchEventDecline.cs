@@ -26,14 +26,14 @@ public class SwitchEventDecline : MonoBehaviour
     void Start()
     {
         translateDirection = translateDirection.normalized;
-        // The step is computed once from Start's frame time, e.g. speed 10 at 0.02 s gives 0.2
-        // units per tick.
-        switchedTranslate = new Vector3(translateDirection.x * movingSpeed * Time.deltaTime,
-                                     translateDirection.y * movingSpeed * Time.deltaTime,
-                                     translateDirection.z * movingSpeed * Time.deltaTime);
-        unswitchedTranslate = new Vector3(-translateDirection.x * movingSpeed * Time.deltaTime,
-                                     -translateDirection.y * movingSpeed * Time.deltaTime,
-                                     -translateDirection.z * movingSpeed * Time.deltaTime);
+        // The step is computed once from the physics tick's length, e.g. speed 10 at 0.02 s gives
+        // 0.2 units per tick.
+        switchedTranslate = new Vector3(translateDirection.x * movingSpeed * Time.fixedDeltaTime,
+                                     translateDirection.y * movingSpeed * Time.fixedDeltaTime,
+                                     translateDirection.z * movingSpeed * Time.fixedDeltaTime);
+        unswitchedTranslate = new Vector3(-translateDirection.x * movingSpeed * Time.fixedDeltaTime,
+                                     -translateDirection.y * movingSpeed * Time.fixedDeltaTime,
+                                     -translateDirection.z * movingSpeed * Time.fixedDeltaTime);
     }
 
     private void FixedUpdate()

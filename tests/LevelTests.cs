@@ -22,8 +22,11 @@ public class LevelTests : HostTest
     {
         Level level = Level.Build();
         level.Step();
+        Time.deltaTime = 0.01f;
         Host.Click(new Vector2(490, 390));
         level.Step();
+        Assert.Equal(10, level.ball.GetComponent<Rigidbody>().velocity.magnitude, 3);
+        Time.deltaTime = 0.02f;
         Assert.Equal(new Vector3(3, 0, 3), GameObject.Find("Destination(Clone)").transform.position);
         Assert.NotNull(GameObject.Find("Moving Particles(Clone)"));
         Frames(200);
@@ -168,11 +171,14 @@ public class LevelTests : HostTest
         decline.translateDirection = new Vector3(2, 0, 0);
         GameObject boundary = new GameObject("Boundary");
         boundary.AddComponent<ObjectOutOfTriggerBoundary>().triggerTarget = platform;
+        AudioSource click = switchObject.GetComponent<AudioSource>();
+        Time.deltaTime = 0.05f;
         Host.Frame();
+        Time.deltaTime = 0.02f;
 
         switchObject.SendMessage("OnCollisionEnter", Touch(ball));
         switchObject.SendMessage("OnCollisionStay", Touch(ball, 1, 1.5f));
-        Assert.True(control.Switched() && switchObject.GetComponent<AudioSource>().isPlaying);
+        Assert.True(control.Switched() && click.isPlaying);
         Frames(5);
         Assert.Equal(new Vector3(1, 0, 0), platform.transform.position);
         boundary.SendMessage("OnTriggerExit", platform);

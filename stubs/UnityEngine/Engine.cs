@@ -7,7 +7,9 @@ namespace UnityEngine
 {
     public static class Time
     {
-        public static float deltaTime { get { return 0.02f; } }
+        // The frame's length; the host's part may set it to play at another frame rate.
+        public static float deltaTime { get; set; } = 0.02f;
+        public static float fixedDeltaTime { get { return 0.02f; } }
         public static float time { get; internal set; }
     }
 

@@ -37,6 +37,7 @@ namespace UnityEngine
             PlayerPrefs.DeleteAll();
             SceneManager.Reset(sceneName);
             Time.time = 0;
+            Time.deltaTime = Time.fixedDeltaTime;
             clickPending = false;
             sceneToLoad = null;
         }
@@ -82,7 +83,7 @@ namespace UnityEngine
             }
             foreach (Rigidbody body in Live<Rigidbody>())
             {
-                Vector3 step = body.velocity * Time.deltaTime;
+                Vector3 step = body.velocity * Time.fixedDeltaTime;
                 body.transform.position += body.constraints == RigidbodyConstraints.FreezePositionY ? new Vector3(step.x, 0, step.z) : step;
             }
             foreach (MonoBehaviour script in Scripts().Where(s => s.started).ToArray())
