@@ -57,14 +57,15 @@ public class SwitchControl : MonoBehaviour
                     // switch on
                     if (contactPointZ > switchLengthThreshold)
                     {
-                        // triggered is set only when the state actually changes, not when the same
-                        // side is pressed again.
+                        // triggered, the turn and the click come only when the state actually
+                        // changes, not when the same side is pressed again.
                         if (!switched)
                         {
                             triggered = true;
+                            this.transform.Rotate(new Vector3(switchAngleX * 2, 0, 0));
+                            clickAudio.Play();
                         }
                         switched = true;
-                        this.transform.Rotate(new Vector3(switchAngleX * 2, 0, 0));
 
                     }
                     // switch off
@@ -73,13 +74,10 @@ public class SwitchControl : MonoBehaviour
                         if (switched)
                         {
                             triggered = true;
+                            this.transform.Rotate(new Vector3(-switchAngleX * 2, 0, 0));
+                            clickAudio.Play();
                         }
                         switched = false;
-                        this.transform.Rotate(new Vector3(-switchAngleX * 2, 0, 0));
-                    }
-                    if (triggered)
-                    {
-                        clickAudio.Play();
                     }
                 }
             }

@@ -179,6 +179,10 @@ public class LevelTests : HostTest
         switchObject.SendMessage("OnCollisionEnter", Touch(ball));
         switchObject.SendMessage("OnCollisionStay", Touch(ball, 1, 1.5f));
         Assert.True(control.Switched() && click.isPlaying);
+        click.Stop();
+        switchObject.SendMessage("OnCollisionStay", Touch(ball, 1, 1.5f));
+        Assert.False(click.isPlaying);
+        Assert.Equal(27.7, Quaternion.Angle(Quaternion.identity, switchObject.transform.rotation), 2);
         Frames(5);
         Assert.Equal(new Vector3(1, 0, 0), platform.transform.position);
         boundary.SendMessage("OnTriggerExit", platform);
@@ -189,6 +193,7 @@ public class LevelTests : HostTest
         switchObject.SendMessage("OnCollisionStay", Touch(ball, 1, -1.5f));
         Frames(5);
         Assert.Equal(Vector3.zero, platform.transform.position);
+        Assert.Equal(0, Quaternion.Angle(Quaternion.identity, switchObject.transform.rotation), 2);
     }
 
     [Fact]
