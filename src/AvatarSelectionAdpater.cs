@@ -29,7 +29,7 @@ public class AvatarSelectionAdpater : MonoBehaviour {
 
     private void InstantiateAvatarPreview (int i)
     {
-        RectTransform initAvatar = Instantiate(avatarSelection) as RectTransform;
+        RectTransform initAvatar = Instantiate(avatarSelection);
         initAvatar.SetParent(avatarContent, false);
         initAvatar.GetComponent<Button>().onClick.AddListener(() => {CheckAvatarStatus(i);});
         AvatarStatus avatarStatus = initAvatar.GetComponent<AvatarStatus>();

@@ -19,7 +19,7 @@ public class LevelSelectionAdapter : MonoBehaviour {
 
     private void InstantiateLevel (int i)
     {
-        RectTransform createObj = Instantiate(levelSelection) as RectTransform;
+        RectTransform createObj = Instantiate(levelSelection);
         LevelSelectionEventTrigger selectBtnEvents = createObj.GetComponent<LevelSelectionEventTrigger>();
         selectBtnEvents.levelSceneName = "Level" + i;
         Text createLevelText = createObj.Find("Level Text").GetComponent<Text>();

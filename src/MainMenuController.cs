@@ -44,7 +44,7 @@ public class MainMenuController : MonoBehaviour {
         }
         if (subMenuContentTag == levelSelectButton.name)
         {
-            subMenuPrefab = Instantiate(levelSelectContent, subMenuContent, false) as GameObject;
+            subMenuPrefab = Instantiate(levelSelectContent, subMenuContent, false);
             subMenuPrefab.GetComponent<ScrollRect>().horizontalScrollbar = subMenuScrollbar;
             subMenuTitle.text = "Level";
             unlockDialog.gameObject.SetActive(false);
@@ -58,7 +58,7 @@ public class MainMenuController : MonoBehaviour {
         }
         else if (subMenuContentTag == settingButton.name)
         {
-            subMenuPrefab = Instantiate(settingContent, subMenuContent) as GameObject;
+            subMenuPrefab = Instantiate(settingContent, subMenuContent);
             subMenuPrefab.GetComponent<ScrollRect>().horizontalScrollbar = subMenuScrollbar;
             subMenuTitle.text = "Setting";
             unlockDialog.gameObject.SetActive(false);
