@@ -2,10 +2,6 @@ using UnityEngine;
 
 public class ZoomIn : MonoBehaviour
 {
-    public ZoomIn()
-    {
-    }
-
     private void Start()
     {
     }
