@@ -226,8 +226,8 @@ public class RollingBallMovement : MonoBehaviour
         }
         if (avatorUp != null)
         {
-            GameObject avaotrUpClone = Instantiate(avatorUp);
-            avaotrUpClone.transform.SetParent(avator, false);
+            GameObject avatorUpClone = Instantiate(avatorUp);
+            avatorUpClone.transform.SetParent(avator, false);
         }
 
         // change movingParticles
