@@ -10,8 +10,7 @@ public class RollingBallAutoRolling : MonoBehaviour {
     {
         titleAnimator = GetComponent<Animator>();
         float speed = Random.Range(0.5f, 1f);
-        Vector3 vector = new Vector3(Random.value, Random.value, Random.value);
-        autoRolling = vector * speed;
+        autoRolling = new Vector3(Random.value, Random.value, Random.value) * speed;
     }
 
     private void Update ()
